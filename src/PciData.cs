@@ -33,9 +33,9 @@ namespace WmiData
             query = new ObjectQuery(wmiQuery);
 
 
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query);
+            using ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query);
 
-            searcher.Get();
+            searcher.Get().Dispose();
 
             // Both outputs reset to zero first, so an unknown device or a missing property reports
             // 0.
@@ -45,8 +45,11 @@ namespace WmiData
             // Scans every Win32_PnPEntity through a fresh default-scope searcher, not the scope
             // query above, and compares IDs with case-sensitive ordinal Equals. If several
             // entities match, the last one's values win.
-            foreach (var entity in new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity").Get().OfType<ManagementObject>())
+            using var pnpSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity");
+            using var entities = pnpSearcher.Get();
+            foreach (var entity in entities.OfType<ManagementObject>())
             {
+                using var _ = entity;
                 string entityDeviceId = entity["DeviceID"] as string;
                 if (entityDeviceId != null && entityDeviceId.Equals(device_id))
                 {

@@ -11,7 +11,7 @@ namespace System.Management
 
     public class ObjectQuery { public ObjectQuery(string query) { } }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : ComponentModel.Component
     {
         public static readonly List<ManagementObject> Win32_PnPEntity = new List<ManagementObject>();
 
@@ -19,12 +19,14 @@ namespace System.Management
 
         public ManagementObjectSearcher(string query) { }
 
-        public List<ManagementObject> Get() => Win32_PnPEntity.ToList();
+        public ManagementObjectCollection Get() => [.. Win32_PnPEntity];
     }
+
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable { public void Dispose() { } }
 
     public record PropertyData(string Name, object Value);
 
-    public class ManagementBaseObject
+    public class ManagementBaseObject : ComponentModel.Component
     {
         internal ManagementBaseObject(string name, object value) => Properties.Add(new PropertyData(name, value));
 
@@ -37,7 +39,6 @@ namespace System.Management
     {
         readonly Dictionary<string, object> deviceProperties;
 
-        // deviceProperties: the device's property keys (DEVPKEY_...) and their values.
         public ManagementObject(string deviceId, Dictionary<string, object> deviceProperties) : base("DeviceID", deviceId)
         {
             this.deviceProperties = deviceProperties;
